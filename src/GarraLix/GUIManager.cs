@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using SmartLocalization;
 using DG.Tweening;
 using TMPro;
