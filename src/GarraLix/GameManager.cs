@@ -794,7 +794,7 @@ namespace GarraLix {
 				if (newState == GameState.Pause || newState == GameState.Exit) {
 					SaveGame();
 				}
-			} else if (GameStateAsset.CurrentState == GameState.Won) {
+			} else if (GameStateAsset.CurrentState == GameState.Won && _board.IsSolved) {
 				_board.ClearBoard();
 				_board = null;
 			}

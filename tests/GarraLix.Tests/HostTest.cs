@@ -45,9 +45,12 @@ namespace GarraLix.Tests {
         }
 
         /// <summary>
-        /// Starts anew with the given board saved in the old PlayerPrefs form, and continues it.
+        /// Starts anew with only the given board saved, in the old PlayerPrefs form, and continues it.
         /// </summary>
         protected void Continue(params byte[] digits) {
+            Scene.Quit();
+            Scene = null;
+            File.Delete(Path.Combine(SaveFolder, "SaveGame11.bin"));
             UnityEngine.PlayerPrefs.SetInt("totalCells", digits.Length);
             for (int i = 0; i != digits.Length; ++i) {
                 UnityEngine.PlayerPrefs.SetInt("cellData" + i, digits[i]);

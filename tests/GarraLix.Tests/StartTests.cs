@@ -1,4 +1,5 @@
 using System;
+using UnityEngine.Purchasing;
 using Xunit;
 
 namespace GarraLix.Tests {
@@ -7,11 +8,63 @@ namespace GarraLix.Tests {
         public void StartShowsMenuAndContinueOnlyWithASavedGame() {
             Assert.Equal(GameState.Menu, State.CurrentState);
             Assert.Equal("Classic", Text("GameMenuClassicText"));
-            Assert.True(Shown("GameMenu"), Scene.Show());
+            Assert.True(Shown("GameMenu"));
             Assert.False(Shown("ContinueGame"));
             Scene.Call("GameManager.NewClassicGame");
             Start();
             Assert.True(Shown("ContinueGame"));
+        }
+
+        [Fact]
+        public void MenuTextsFollowTheDeviceLanguage() {
+            string lang = Environment.GetEnvironmentVariable("LANG");
+            try {
+                Environment.SetEnvironmentVariable("LANG", "ru_RU.UTF-8");
+                Start();
+                Assert.Equal("Классика", Text("GameMenuClassicText"));
+                Environment.SetEnvironmentVariable("LANG", "fr_FR.UTF-8");
+                Start();
+                Assert.Equal("Classic", Text("GameMenuClassicText"));
+            } finally {
+                Environment.SetEnvironmentVariable("LANG", lang);
+            }
+        }
+
+        [Fact]
+        public void UnpaidStoreStartsAdsAndDeclinesThePurchase() {
+            Assert.False(State.NoAds);
+            Assert.True(Shown("MainMenuPurchaseAdsButton"));
+            Assert.Contains("Appodeal banner shown", Log.ToString());
+            Assert.Equal(350f, Scene.GUIManager.GUIBottomRectTransform.anchoredPosition.y);
+            Scene.Call("StoreManager.BuyNoAds");
+            Assert.Contains("Ads OnPurchaseFailed", Log.ToString());
+            Assert.False(State.NoAds);
+            Assert.True(Shown("MainMenuPurchaseAdsButton"));
+        }
+
+        [Fact]
+        public void PaidStoreHidesAdsAndThePurchaseButton() {
+            UnityPurchasing.OwnedForTests.Add("no_ads");
+            try {
+                Start();
+            } finally {
+                UnityPurchasing.OwnedForTests.Clear();
+            }
+            Assert.True(State.NoAds);
+            Assert.False(Shown("MainMenuPurchaseAdsButton"));
+            Assert.DoesNotContain("Appodeal banner shown", Log.ToString());
+            Assert.Equal(220f, Scene.GUIManager.GUIBottomRectTransform.anchoredPosition.y);
+        }
+
+        [Fact]
+        public void BannerIsRetriedAfterAFailureAndHiddenOnQuit() {
+            Scene.Call("AdsManager.onBannerFailedToLoad");
+            Assert.Contains("Appodeal banner failed", Log.ToString());
+            Assert.Equal(2, Log.ToString().Split("Initializing Appodeal 0").Length - 1);
+            Scene.Focus(true);
+            Assert.Contains("Appodeal: resumed", Log.ToString());
+            Scene.Quit();
+            Assert.Contains("Appodeal: banner hidden", Log.ToString());
         }
     }
 }
