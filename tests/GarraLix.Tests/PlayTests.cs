@@ -137,6 +137,8 @@ namespace GarraLix.Tests {
             Assert.Equal("Lines cleared: 3", Text("WonLinesText"));
             Assert.Equal(1, Records.GamesWon);
             Assert.Equal(2, Records.ClassicsTime);
+            Assert.Equal(2, Records.MarathonTime);
+            Assert.Equal(60, Records.PairsPerMinuteBest);
             Assert.Contains("Sound Tada", Log.ToString());
             Assert.False(State.HasLoad);
             Assert.Null(SaveManager.Instance.SaveData.Game.Data);
