@@ -99,7 +99,7 @@ namespace GarraLix {
             HasSaveData = LoadData();
 
             // The defaults here match the defaults in the state assets.
-            if (!HasSaveData) {
+            if (SaveData == null) {
                 StoreContainer store = new StoreContainer() {
                     NoAds = false
                 };

@@ -123,33 +123,46 @@ namespace GarraLix.Tests {
             Assert.DoesNotContain(Board.Cells, c => c.NumberView.IsPopped);
         }
 
-        [Fact]
-        public void SolvedBoardShowsTheWonScreenAndBackStartsTheSameMode() {
+        /// <summary>
+        /// Wins a small classic game in two seconds: two pairs, three lines.
+        /// </summary>
+        private void Win() {
             Continue(5, 5, 0, 0, 0, 0, 0, 0, 0, 3, 0, 0, 0, 0, 0, 0, 0, 0, 7);
             Scene.Frames(120);
             Tap(0);
             Tap(1);
             Tap(0);
             Tap(9);
+        }
+
+        [Fact]
+        public void SolvedBoardShowsTheWonScreenAndBackStartsTheSameMode() {
+            Win();
             Assert.Equal(GameState.Won, State.CurrentState);
             Assert.True(Shown("YouWonPop"));
             Assert.Equal("Pairs: 2 (60 per minute)", Text("WonPairsText"));
             Assert.Equal("Lines cleared: 3", Text("WonLinesText"));
+            Assert.Contains("Sound Tada", Log.ToString());
+            Assert.False(State.HasLoad);
+            Scene.Key(KeyCode.Escape);
+            Assert.Equal(GameState.Play, State.CurrentState);
+            Assert.Equal(Classics, Board.Data.ToArray());
+        }
+
+        [Fact]
+        public void AchievementsKeepTheRecordsOfAWinAndTheWonGameIsDropped() {
+            Win();
+            Start();
+            Assert.False(Shown("ContinueGame"));
             Assert.Equal(1, Records.GamesWon);
             Assert.Equal(2, Records.ClassicsTime);
             Assert.Equal(2, Records.MarathonTime);
             Assert.Equal(60, Records.PairsPerMinuteBest);
-            Assert.Contains("Sound Tada", Log.ToString());
-            Assert.False(State.HasLoad);
-            Assert.Null(SaveManager.Instance.SaveData.Game.Data);
-            Scene.Key(KeyCode.Escape);
-            Assert.Equal(GameState.Play, State.CurrentState);
-            Assert.Equal(Classics, Board.Data.ToArray());
-
-            Start();
             Scene.Call("GameManager.SetStateToAchievments");
             Assert.True(Shown("AchievmentsPop"));
             Assert.Equal("Games won: 1", Text("AchievmentsGamesWonText"));
+            Assert.Equal("Best pairs per minute: 60", Text("AchievmentsPairsText"));
+            Assert.Equal("Longest game: 0:02", Text("AchievmentsMarathonText"));
             Assert.Equal("Classic: 0:02", Text("AchievmentsClassicsText"));
             Assert.Equal("Random: -", Text("AchievmentsRandomNumbersText"));
         }

@@ -1,4 +1,5 @@
-using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace GarraLix.Tests {
@@ -32,7 +33,7 @@ namespace GarraLix.Tests {
             Assert.Equal(0, Scene.CameraStateAsset.TopRow);
             Assert.Contains("01 (1)(1)", Scene.Show());
 
-            Scene.Drag(3000f);
+            Scene.Buttons[0].OnDrag(new PointerEventData() { delta = new Vector2(0f, 3000f) });
             Scene.Frames(600);
             Assert.InRange(CameraY, -Board.TotalRows * 185f, start - 185f);
             Assert.True(Scene.CameraStateAsset.BottomRow >= Board.TotalRows - 1);
