@@ -26,7 +26,7 @@ namespace UnityEngine {
                 if (go.activeInHierarchy) {
                     foreach (Component c in go.Components.ToArray()) {
                         Behaviour b = c as Behaviour;
-                        if (b != null && b.enabled && go.activeInHierarchy) {
+                        if (b != null && go.activeInHierarchy) {
                             b.Send(message, args);
                         }
                     }
@@ -71,8 +71,7 @@ namespace UnityEngine {
     }
 
     public enum ScreenOrientation {
-        Portrait,
-        LandscapeLeft
+        Portrait
     }
 
     public static class Screen {

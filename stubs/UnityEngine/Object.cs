@@ -105,11 +105,7 @@ namespace UnityEngine {
         }
 
         public static void Destroy(Object obj) {
-            GameObject go = obj as GameObject;
-            if (go == null) {
-                obj._destroyed = true;
-                return;
-            }
+            GameObject go = (GameObject)obj;
             foreach (Transform child in go.transform.Children.ToArray()) {
                 Destroy(child.gameObject);
             }
@@ -223,8 +219,6 @@ namespace UnityEngine {
     public class Behaviour : Component {
         private static readonly Dictionary<string, MethodInfo> Methods = new Dictionary<string, MethodInfo>();
         private bool _awake;
-
-        public bool enabled = true;
 
         internal void Enabled() {
             if (!_awake) {

@@ -10,8 +10,8 @@ using Xunit;
 
 namespace GarraLix.Tests {
     /// <summary>
-    /// Each test starts the game as a new process would, on its own save folder, with the log
-    /// captured.
+    /// Each test starts the game as a new process would, in English on its own save folder, with
+    /// the log captured.
     /// </summary>
     public abstract class HostTest : IDisposable {
         protected readonly string SaveFolder = Path.Combine(Path.GetTempPath(), "garralix-" + Guid.NewGuid().ToString("N"));
@@ -21,6 +21,7 @@ namespace GarraLix.Tests {
 
         protected HostTest() {
             Environment.SetEnvironmentVariable("GARRALIX_DATA", SaveFolder);
+            Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
             Start();
         }
 

@@ -17,17 +17,14 @@ namespace GarraLix.Tests {
 
         [Fact]
         public void MenuTextsFollowTheDeviceLanguage() {
-            string lang = Environment.GetEnvironmentVariable("LANG");
-            try {
-                Environment.SetEnvironmentVariable("LANG", "ru_RU.UTF-8");
-                Start();
-                Assert.Equal("Классика", Text("GameMenuClassicText"));
-                Environment.SetEnvironmentVariable("LANG", "fr_FR.UTF-8");
-                Start();
-                Assert.Equal("Classic", Text("GameMenuClassicText"));
-            } finally {
-                Environment.SetEnvironmentVariable("LANG", lang);
-            }
+            Environment.SetEnvironmentVariable("LANG", "ru_RU.UTF-8");
+            Start();
+            Assert.Equal("Классика", Text("GameMenuClassicText"));
+            Scene.Call("GameManager.Social");
+            Assert.Contains("OpenURL http://www.vk.com/examplegame", Log.ToString());
+            Environment.SetEnvironmentVariable("LANG", "fr_FR.UTF-8");
+            Start();
+            Assert.Equal("Classic", Text("GameMenuClassicText"));
         }
 
         [Fact]
