@@ -65,7 +65,8 @@ namespace GarraLix.Tests {
         }
 
         protected bool Shown(string name) {
-            return Scene.Show().Contains(" " + name + " ") || Scene.Show().Contains(" " + name + "\n");
+            string shown = Scene.Show();
+            return shown.Contains(" " + name + " ") || shown.Contains(" " + name + "\n");
         }
 
         protected string Text(string name) {
