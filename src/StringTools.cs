@@ -87,10 +87,11 @@ public static class StringTools
     }
 
     /// <summary>
-    /// Formats with the short-time pattern captured at load, not the culture current at call time.
+    /// Formats with the short-time pattern captured at load, not the culture current at call time,
+    /// or with a 12-hour pattern when twelve is set.
     /// </summary>
     public static string ToFastString(this DateTime dateTime, bool twelve = false)
     {
-        return dateTime.ToString(CurrentFormat);
+        return dateTime.ToString(twelve ? "h:mm tt" : CurrentFormat);
     }
 }

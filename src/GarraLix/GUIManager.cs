@@ -114,9 +114,9 @@ namespace GarraLix {
             SettingsHeader.text = _languageManager.GetTextValue("Settings");
             NoMovesHeader.text = _languageManager.GetTextValue("NoMoves");
             NoMovesText.text = _languageManager.GetTextValue("PressAdd");
-            // The NoWay header reuses the "PressAdd" key, and PleaseRate reuses the "NoMoves" and
+            // The NoWay header reuses the "NoMoves" key, and PleaseRate reuses the "NoMoves" and
             // "PressAdd" keys.
-            NoWayHeader.text = _languageManager.GetTextValue("PressAdd");
+            NoWayHeader.text = _languageManager.GetTextValue("NoMoves");
             NoWayText.text = _languageManager.GetTextValue("PressShuffle");
             TextHelp11.text = _languageManager.GetTextValue("Help1Text");
             TextHelp21.text = _languageManager.GetTextValue("Help2Text");

@@ -143,7 +143,7 @@ namespace GarraLix {
 				float dpi = Screen.dpi;
 				float width = Screen.width / dpi;
 				float height = Screen.height / dpi;
-				float diagonal = width * width + height * height;
+				float diagonal = Mathf.Sqrt(width * width + height * height);
 				if (diagonal >= 6.5f) {
 					return true;
 				} else {
@@ -241,7 +241,9 @@ namespace GarraLix {
 				}
 			};
 			_cameraManager.OnCameraMove += delegate {
-				_board.HideHelpDigits(true);
+				if (_board != null) {
+					_board.HideHelpDigits(true);
+				}
 				UpdateArrows();
 			};
 			// FirstRun is only read here and has no setter call anywhere in this class.

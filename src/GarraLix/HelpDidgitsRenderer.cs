@@ -39,6 +39,7 @@ namespace GarraLix {
                 if (_helpValues[i] != values[i]) {
                     if (_helpSprites[i] != null) {
                         _helpSprites[i].PutBack();
+                        _helpSprites[i] = null;
                     }
                     _helpValues[i] = values[i];
                     if (values[i] != 0) {

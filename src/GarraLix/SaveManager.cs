@@ -172,11 +172,11 @@ namespace GarraLix {
         private bool LoadData() {
             bool result = false;
             if (File.Exists(_fileName)) {
-                FileStream stream = new FileStream(_fileName, FileMode.Open);
-                BinaryFormatter formatter = new BinaryFormatter();
-                formatter.Binder = new SaveDataBinder();
-                SaveData = (SaveDataContainer)formatter.Deserialize(stream);
-                stream.Close();
+                using (FileStream stream = new FileStream(_fileName, FileMode.Open)) {
+                    BinaryFormatter formatter = new BinaryFormatter();
+                    formatter.Binder = new SaveDataBinder();
+                    SaveData = (SaveDataContainer)formatter.Deserialize(stream);
+                }
 
                 // A save written with no board has null Data and so counts as no game to resume.
                 result = (SaveData.Game.Data != null);

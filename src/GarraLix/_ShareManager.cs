@@ -46,6 +46,10 @@ namespace GarraLix {
             yield return new WaitForEndOfFrame();
             Debug.Log("END OF FRAME");
             Texture2D texture = Render();
+            // The texture of the previous share is destroyed, so each share holds only one.
+            if (ShareMaterial.mainTexture != null) {
+                Destroy(ShareMaterial.mainTexture);
+            }
             ShareMaterial.mainTexture = texture;
             ShareScreen.SetActive(true);
             // Quality 100 gives the largest JPEG; _screenData stays empty until this coroutine has

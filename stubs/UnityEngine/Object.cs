@@ -105,7 +105,11 @@ namespace UnityEngine {
         }
 
         public static void Destroy(Object obj) {
-            GameObject go = (GameObject)obj;
+            GameObject go = obj as GameObject;
+            if (go == null) {
+                obj._destroyed = true;
+                return;
+            }
             foreach (Transform child in go.transform.Children.ToArray()) {
                 Destroy(child.gameObject);
             }

@@ -74,7 +74,9 @@ namespace GarraLix.Tests {
         }
 
         public void Dispose() {
-            Scene.Quit();
+            if (Scene != null) {
+                Scene.Quit();
+            }
             UnityEngine.Engine.Unload();
             Console.SetOut(_console);
             Directory.Delete(SaveFolder, true);

@@ -32,6 +32,13 @@ namespace GarraLix.Tests {
             Assert.Equal(GameType.Random, Board.Rules.Type);
             Assert.Equal(data, Board.Data.ToArray());
             Assert.Equal(2, State.GameTimer.TotalSeconds);
+
+            // A corrupt save throws at start, and the file is closed again.
+            Scene.Quit();
+            Scene = null;
+            File.WriteAllText(file, "corrupt");
+            Assert.ThrowsAny<Exception>(() => Start());
+            File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
         }
 
         [Fact]
@@ -123,6 +130,10 @@ namespace GarraLix.Tests {
         public void BackAndMenuKeysWalkTheScreens() {
             Scene.Key(KeyCode.Menu);
             Assert.Equal(GameState.Menu, State.CurrentState);
+            Scene.Call("GameManager.SetStateToSettings");
+            Scene.Key(KeyCode.Escape);
+            Scene.Frames(2);
+            Assert.Equal(GameState.Play, State.CurrentState);
             Scene.Call("GameManager.NewClassicGame");
             Scene.Key(KeyCode.Escape);
             Assert.Equal(GameState.Exit, State.CurrentState);
