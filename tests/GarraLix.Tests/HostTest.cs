@@ -74,9 +74,7 @@ namespace GarraLix.Tests {
         }
 
         public void Dispose() {
-            if (Scene != null) {
-                Scene.Quit();
-            }
+            Scene.Quit();
             UnityEngine.Engine.Unload();
             Console.SetOut(_console);
             Directory.Delete(SaveFolder, true);

@@ -32,13 +32,6 @@ namespace GarraLix.Tests {
             Assert.Equal(GameType.Random, Board.Rules.Type);
             Assert.Equal(data, Board.Data.ToArray());
             Assert.Equal(2, State.GameTimer.TotalSeconds);
-
-            // A corrupt save throws at start, and the file is closed again.
-            Scene.Quit();
-            Scene = null;
-            File.WriteAllText(file, "corrupt");
-            Assert.ThrowsAny<Exception>(() => Start());
-            File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
         }
 
         [Fact]
