@@ -105,11 +105,11 @@ namespace UnityEngine {
         }
 
         public static void Destroy(Object obj) {
-            GameObject go = obj as GameObject;
-            if (go == null) {
+            if (!(obj is GameObject)) {
                 obj._destroyed = true;
                 return;
             }
+            GameObject go = (GameObject)obj;
             foreach (Transform child in go.transform.Children.ToArray()) {
                 Destroy(child.gameObject);
             }
